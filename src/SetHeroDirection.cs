@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class SetHeroDirection : BaseStateAction
+{
+    protected override void Action(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        var hero = animator.GetComponent<HeroController>();
+
+        if (hero == null)
+        {
+            return;
+        }
+
+        // Only flips facing when exactly one direction key is held, so pressing both keeps the
+        // current facing.
+        if (hero.LeftKey && !hero.RightKey && hero.IsRight)
+        {
+            hero.IsRight = false;
+        }
+        else if (!hero.LeftKey && hero.RightKey && !hero.IsRight)
+        {
+            hero.IsRight = true;
+        }
+    }
+}
