@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine (not Unity's code): silent audio that keeps the timing of its clips.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        /// <summary>
+        /// The host's part: a silent clip of the given length in seconds.
+        /// </summary>
+        public AudioClip(string name, float length)
+        {
+            this.name = name;
+            this.length = length;
+        }
+
+        public float length { get; private set; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        [SerializeField] AudioClip m_Clip;
+        [SerializeField] float m_Volume = 1;
+        [SerializeField] float m_Pitch = 1;
+        float _startTime = float.NegativeInfinity;
+        float _pausedAt = float.NaN;
+
+        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+
+        /// <summary>
+        /// How many one-shots this source has played.
+        /// </summary>
+        public int oneShots { get; private set; }
+
+        public bool isPlaying
+        {
+            get { return m_Clip != null && float.IsNaN(_pausedAt) && Time.unscaledTime - _startTime < m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.01f); }
+        }
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled)
+                return;
+            _startTime = Time.unscaledTime;
+            _pausedAt = float.NaN;
+        }
+
+        public void Stop() { _startTime = float.NegativeInfinity; }
+
+        public void Pause()
+        {
+            if (isPlaying)
+                _pausedAt = Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (float.IsNaN(_pausedAt))
+                return;
+            _startTime += Time.unscaledTime - _pausedAt;
+            _pausedAt = float.NaN;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
+        {
+            if (isActiveAndEnabled && clip != null)
+                oneShots++;
+        }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> _values = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value)
+        {
+            _values[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value) { return _values.TryGetValue(name, out value); }
+    }
+}
