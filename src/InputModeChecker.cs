@@ -94,3 +94,8 @@ public class InputModeChecker : MonoBehaviour
         return false;
     }
 }
+
+/// <summary>
+/// The device the player works with; Mouse comes first, as the checker starts in mouse mode.
+/// </summary>
+public enum InputMode { Mouse, Keys, Joystick }

@@ -60,3 +60,13 @@ public class MoveLevel
 
     public string Description { get; private set; }
 }
+
+/// <summary>
+/// The hero's state in which a move starts.
+/// </summary>
+public enum MoveState { Ground, InAir, Lying }
+
+/// <summary>
+/// One button of a move's demo sequence.
+/// </summary>
+public enum MoveButton { Forward, Attack, HoldAttack, Special, Shoot, HoldShot, Standup }

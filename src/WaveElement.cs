@@ -14,3 +14,8 @@ public class WaveElement
     public EnemyType EnemyType { get; private set; }
     public bool FromRightSide { get; private set; }
 }
+
+/// <summary>
+/// One value per enemy class that a wave can spawn.
+/// </summary>
+public enum EnemyType { Fighter, FinalDemon }

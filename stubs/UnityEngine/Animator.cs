@@ -49,6 +49,11 @@ namespace UnityEngine
         public float speed { get; set; } = 1;
 
         /// <summary>
+        /// The current state's name, for the host's look.
+        /// </summary>
+        public string currentStateName { get { return _current < 0 ? null : m_States[_current].name; } }
+
+        /// <summary>
         /// The host's part: adds a state, with its behaviours and the child objects shown while it plays.
         /// </summary>
         public AnimatorState AddState(string name, float length = 1, bool loop = false, string tag = null, params GameObject[] shown)

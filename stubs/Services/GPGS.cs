@@ -1,0 +1,88 @@
+// Stand-in for Google Play Games services (a sign-in service with achievements and a cloud save):
+// a plain in-memory version. Sign-in always succeeds, achievement progress is kept per id and the
+// cloud save is one string slot.
+using System;
+using System.Collections.Generic;
+
+public static class GPGS
+{
+    private static readonly Dictionary<string, float> _progress = new Dictionary<string, float>();
+
+    public static bool IsLogined { get; private set; }
+
+    /// <summary>
+    /// The one cloud save slot; null while nothing is saved.
+    /// </summary>
+    public static string CloudData { get; set; }
+
+    /// <summary>
+    /// Signs in and calls back at once with the result, which is always a success.
+    /// </summary>
+    public static void Login(Action<bool> callback)
+    {
+        IsLogined = true;
+        UnityEngine.Debug.Log("GPGS: signed in");
+        if (callback != null)
+        {
+            callback(true);
+        }
+    }
+
+    public static void Logout()
+    {
+        IsLogined = false;
+        UnityEngine.Debug.Log("GPGS: signed out");
+    }
+
+    /// <summary>
+    /// Prints every achievement with reported progress; calls back with false when not signed in.
+    /// </summary>
+    public static void ShowAchievements(Action<bool> callback)
+    {
+        if (!IsLogined)
+        {
+            UnityEngine.Debug.Log("GPGS: achievements need a sign-in");
+            if (callback != null)
+            {
+                callback(false);
+            }
+            return;
+        }
+
+        UnityEngine.Debug.Log("GPGS: achievements");
+        if (_progress.Count == 0)
+        {
+            UnityEngine.Debug.Log("GPGS:   none yet");
+        }
+        foreach (var pair in _progress)
+        {
+            UnityEngine.Debug.Log("GPGS:   " + pair.Key + " " + pair.Value.ToString("0.#") + "%" + (pair.Value >= 100 ? " (unlocked)" : string.Empty));
+        }
+        if (callback != null)
+        {
+            callback(true);
+        }
+    }
+
+    /// <summary>
+    /// Keeps the highest progress reported for the id, within 0..100 percent.
+    /// </summary>
+    public static void ReportProgress(string id, float percent)
+    {
+        percent = Math.Clamp(percent, 0f, 100f);
+        if (_progress.TryGetValue(id, out float old) && old >= percent)
+        {
+            return;
+        }
+        _progress[id] = percent;
+        UnityEngine.Debug.Log("GPGS: progress of " + id + " is " + percent.ToString("0.#") + "%");
+    }
+
+    /// <summary>
+    /// The progress in percent kept for the id; 0 when none was reported.
+    /// </summary>
+    public static float GetProgress(string id)
+    {
+        return _progress.TryGetValue(id, out float percent) ? percent : 0f;
+    }
+}
