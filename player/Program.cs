@@ -20,7 +20,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Register();
-        Random.InitState(1);
+        UnityEngine.Random.InitState(1);
         SceneManager.LoadScene(args.Length > 0 ? args[0] : "First");
         Application.quitting += () => _quit = true;
         Engine.Step();
@@ -118,9 +118,9 @@ public static class Program
     /// </summary>
     public static void Click(string name)
     {
+        var button = Find(name) as Button;
         Input.SetMouseButton(0, true);
         Engine.Step();
-        var button = Find(name) as Button;
         if (button == null || !TakesClicks(button))
             Console.WriteLine("Button " + name + " takes no clicks");
         else

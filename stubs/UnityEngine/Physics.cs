@@ -32,6 +32,9 @@ namespace UnityEngine
 
         internal void Step(float deltaTime)
         {
+            // A kinematic body keeps no velocity: made dynamic again, it starts from rest.
+            if (isKinematic)
+                velocity = Vector3.zero;
             if (isKinematic || !gameObject.activeInHierarchy)
                 return;
             velocity += Physics.gravity * deltaTime;
