@@ -192,16 +192,19 @@ public static class Characters
         {
             Build.Behaviour<SetBool>("_name", "Forward", "_value", false), Build.Behaviour<ResetTrigger>("_names", triggers), Sound(hurtSound),
         });
+        // Nobody attacks from the floor: a knock-down is left early only to die or to jump up (the Standup upgrade).
         State(animator, "Knockdown", 1.5f, false, "Lying", new StateMachineBehaviour[]
         {
             Build.Behaviour<SetBool>("_name", "Forward", "_value", false), Build.Behaviour<ResetTrigger>("_names", triggers), Sound(hurtSound),
-        });
-        State(animator, "Death", 1, true, "Lying", new StateMachineBehaviour[] { Build.Behaviour<SetBool>("_name", "Forward", "_value", false) });
+        }).exits = new[] { "Death", "Jump" };
+        State(animator, "Death", 1, true, "Lying", new StateMachineBehaviour[] { Build.Behaviour<SetBool>("_name", "Forward", "_value", false) }).exits = new string[0];
     }
 
-    static void State(Animator animator, string name, float length, bool loop, string tag, StateMachineBehaviour[] behaviours = null, params GameObject[] shown)
+    static AnimatorState State(Animator animator, string name, float length, bool loop, string tag, StateMachineBehaviour[] behaviours = null, params GameObject[] shown)
     {
-        animator.AddState(name, length, loop, tag, shown).behaviours = behaviours ?? new StateMachineBehaviour[0];
+        var state = animator.AddState(name, length, loop, tag, shown);
+        state.behaviours = behaviours ?? new StateMachineBehaviour[0];
+        return state;
     }
 
     static PlayAudioSource Sound(int index, float time = 0)

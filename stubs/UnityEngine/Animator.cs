@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): an animator with parameters and the states the host gives it.
-// A trigger of a state's name, or Play, enters that state; a state that does not loop goes back to the first
+// A trigger of a state's name, or Play, enters that state (where the current state lets the trigger out); a state that does not loop goes back to the first
 // state at its end; the state's child objects are shown only while it is the current one.
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,10 @@ namespace UnityEngine
         public string tag;
         public float length = 1;
         public bool loop;
+        /// <summary>
+        /// The triggers that may leave the state before its end, as its transitions out; null lets every trigger.
+        /// </summary>
+        public string[] exits;
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         public GameObject[] shown = new GameObject[0];
     }
@@ -105,7 +109,8 @@ namespace UnityEngine
             }
             else
             {
-                var trigger = _triggers.LastOrDefault(t => m_States.Any(s => s.name == t));
+                var exits = m_States[_current].exits;
+                var trigger = _triggers.LastOrDefault(t => m_States.Any(s => s.name == t) && (exits == null || exits.Contains(t)));
                 if (trigger != null)
                 {
                     _triggers.Remove(trigger);
