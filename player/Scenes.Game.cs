@@ -36,7 +36,7 @@ public static partial class Scenes
         var healthGroup = Build.Ui("Health Panel", canvas).gameObject.AddComponent<CanvasGroup>();
         var health = Build.Ui("Health", healthGroup.transform);
         Build.Add<HealthPanel>(healthGroup.gameObject,
-            "_healthElement", Build.Image("Health Icon", health), "_energyBar", Build.Image("Energy Bar", healthGroup.transform));
+            "_healthElement", Build.Image("Health Icon", health), "_energyBar", Build.Set(Build.Image("Energy Bar", healthGroup.transform), "m_FillAmount", 0f));
 
         var styleGroup = Build.Ui("Style", canvas).gameObject.AddComponent<CanvasGroup>();
         var styleBack = Build.Image("Style Back", styleGroup.transform);

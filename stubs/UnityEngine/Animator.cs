@@ -71,8 +71,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetFloat(name) != 0; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { return _parameters.TryGetValue(name, out var value) ? value : 0; }
-        public void SetInteger(string name, int value) { _parameters[name] = value; }
-        public int GetInteger(string name) { return (int)GetFloat(name); }
 
         public void SetTrigger(string name)
         {

@@ -29,11 +29,6 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 
-        /// <summary>
-        /// How many one-shots this source has played.
-        /// </summary>
-        public int oneShots { get; private set; }
-
         public bool isPlaying
         {
             get { return m_Clip != null && float.IsNaN(_pausedAt) && Time.unscaledTime - _startTime < m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.01f); }
@@ -63,11 +58,7 @@ namespace UnityEngine
             _pausedAt = float.NaN;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-        {
-            if (isActiveAndEnabled && clip != null)
-                oneShots++;
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 }
 

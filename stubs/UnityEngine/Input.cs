@@ -45,7 +45,6 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool held) { Set("mouse " + button, held ? 1 : 0); }
 
         public static float GetAxis(string axisName) { return _axes.TryGetValue(axisName, out var value) ? value : 0; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0; }
 
         public static bool GetButtonDown(string buttonName)
@@ -53,7 +52,6 @@ namespace UnityEngine
             return GetButton(buttonName) && _pressed.TryGetValue(buttonName, out var frame) && frame == Time.frameCount;
         }
 
-        public static bool GetKey(KeyCode key) { return GetButton(key.ToString()); }
         public static bool GetKeyDown(KeyCode key) { return GetButtonDown(key.ToString()); }
         public static bool GetMouseButton(int button) { return GetButton("mouse " + button); }
         public static bool GetMouseButtonDown(int button) { return GetButtonDown("mouse " + button); }

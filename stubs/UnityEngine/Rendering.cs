@@ -43,11 +43,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        /// <summary>
-        /// How many times the system has been played.
-        /// </summary>
-        public int plays { get; private set; }
-
-        public void Play() { plays++; }
+        public void Play() { }
     }
 }

@@ -107,10 +107,10 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] public int fontSize = 14;
+        const int FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public float preferredWidth { get { return m_Text.Length * fontSize * 0.5f; } }
+        public float preferredWidth { get { return m_Text.Length * FontSize * 0.5f; } }
     }
 
     public class GraphicRaycaster : UIBehaviour { }
