@@ -197,7 +197,11 @@ public static class Characters
         {
             Build.Behaviour<SetBool>("_name", "Forward", "_value", false), Build.Behaviour<ResetTrigger>("_names", triggers), Sound(hurtSound),
         }).exits = new[] { "Death", "Jump" };
-        State(animator, "Death", 1, true, "Lying", new StateMachineBehaviour[] { Build.Behaviour<SetBool>("_name", "Forward", "_value", false) }).exits = new string[0];
+        // A dead body falls flat, and rises again on a revive.
+        State(animator, "Death", 1, true, "Lying", new StateMachineBehaviour[]
+        {
+            Build.Behaviour<SetBool>("_name", "Forward", "_value", false), Build.Behaviour<SetAngle>("_angle", 90f, "_ease", Ease.OutCubic),
+        }).exits = new string[0];
     }
 
     static AnimatorState State(Animator animator, string name, float length, bool loop, string tag, StateMachineBehaviour[] behaviours = null, params GameObject[] shown)
