@@ -36,12 +36,6 @@ namespace DG.Tweening
             => Add(new ValueTweener<Vector2>(null, getter, setter, endValue, duration,
                 (a, b, e) => a + (b - a) * e, (a, b) => a + b));
 
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-            => To(null, getter, setter, endValue, duration);
-
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-            => To(null, getter, setter, endValue, duration);
-
         // Tweens only the alpha of a color.
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
             => To(null, () => getter().a, a => { Color c = getter(); c.a = a; setter(c); }, endValue, duration);
