@@ -10,7 +10,7 @@ public static class Characters
 {
     static readonly string[] HeroTriggers = { "Attack", "Special", "Jump", "Shoot" };
 
-    public static HeroController Hero(Transform parent)
+    public static HeroController Hero(Transform parent, bool inLevel)
     {
         var hero = Person<HeroController>("Hero", parent, 5, true, new Vector3(0.8f, 2, 1), out var look);
         var root = hero.transform;
@@ -40,7 +40,9 @@ public static class Characters
         gun.localPosition = new Vector3(0, 1.3f);
         Emitter("Gun Shot", gun, Vector3.zero, "_velocity", new Vector2(5, 3), "_angularVelocity", 10f, "_damage", 1f,
             "_damageRadius", 1.2f, "_damagePush", new Vector2(1, 0), "_impactCameraShake", 0.1f, "_impactCameraShakeTime", 0.2f, "_impactDuration", 0.5f);
-        Build.Add<ProjectileLauncher>(hero.gameObject, "_projectilesParent", gun);
+        // Shots need a level to land in, so the menu's demo hero has no launcher and shoots blanks.
+        if (inLevel)
+            Build.Add<ProjectileLauncher>(hero.gameObject, "_projectilesParent", gun);
         Build.Set(hero, "_isPlayer", true, "_weapons", weapons, "_gun", gun);
         Players(hero, audios, particles);
 
@@ -58,6 +60,9 @@ public static class Characters
             Build.Behaviour<SetHeroDirection>(), Build.Behaviour<Jump>("_height", 3f, "_duration", 0.4f, "_moveSpeed", 2f, "_ease", Ease.OutQuad),
             Sound(3), Build.Behaviour<PlayParticleSystem>("_index", 1),
         });
+        // The upgrade demo's air moves: while "Air State" is set the hero leaves the stand for the air, where his attacks run.
+        State(animator, "Air", 1, false, "Air", new StateMachineBehaviour[] { Build.Behaviour<Jump>("_height", 2f, "_duration", 0.5f, "_ease", Ease.OutQuad) })
+            .whileBool = "Air State";
         State(animator, "Shoot", 0.3f, false, "Attack", new StateMachineBehaviour[]
         {
             Build.Behaviour<SetHeroDirection>(), Build.Behaviour<LaunchProjectile>("_index", 0, "_time", 0.05f), Sound(2),
@@ -165,7 +170,7 @@ public static class Characters
         go.AddComponent<Animator>();
         var person = go.AddComponent<T>();
         look = Build.Object("Look", go.transform).transform;
-        Build.Add<SpriteRenderer>("Body", look, "m_Sprite", Build.Sprite(name, 128, 256));
+        Build.Renderer(Build.Object("Body", look), Build.Sprite(name, 128, 256));
         Build.Set(person, "_maxHealth", health, "_look", look);
         person.IsRight = isRight;
         var zone = Build.Add<HitZone>("Hit Zone", go.transform);
@@ -264,7 +269,7 @@ public static class Characters
         var projectile = shot.AddComponent<Projectile>();
         shot.GetComponent<Collider>().size = Vector3.one * 0.3f;
         shot.GetComponent<Rigidbody>().isKinematic = true;
-        var shell = Build.Add<SpriteRenderer>("Shell", shot.transform, "m_Sprite", Build.Sprite(name, 32, 32));
+        var shell = Build.Renderer(Build.Object("Shell", shot.transform), Build.Sprite(name, 32, 32));
         Build.Set(projectile, "_shell", shell.gameObject, "_impactParticle", Build.Add<ParticleSystem>("Impact", shot.transform),
             "_impactAudio", Build.Audio("Impact Audio", shot.transform, 0.5f));
         Build.Set(projectile, fields);

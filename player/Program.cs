@@ -15,6 +15,9 @@ public static class Program
 {
     static bool _quit;
 
+    // The images that show a fill: the hero's health icons and energy, the boss's health.
+    static readonly string[] Bars = { "Health Icon", "Energy Bar", "Boss Health" };
+
     public static string Scene { get; private set; }
 
     public static int Main(string[] args)
@@ -114,16 +117,17 @@ public static class Program
     }
 
     /// <summary>
-    /// A mouse click: the button takes it when it is active, interactable and reached by the raycaster.
+    /// A mouse click: the button takes it when it is active, interactable and reached by the raycaster; with no name, on the
+    /// screen.
     /// </summary>
     public static void Click(string name)
     {
-        var button = Find(name) as Button;
+        var button = name.Length == 0 ? null : Find(name) as Button;
         Input.SetMouseButton(0, true);
         Engine.Step();
-        if (button == null || !TakesClicks(button))
+        if (name.Length > 0 && (button == null || !TakesClicks(button)))
             Console.WriteLine("Button " + name + " takes no clicks");
-        else
+        else if (button != null)
         {
             var data = new PointerEventData(EventSystem.current);
             button.OnPointerDown(data);
@@ -184,7 +188,7 @@ public static class Program
     }
 
     /// <summary>
-    /// The screen as text: the scene, every active text, every active button and every character.
+    /// The screen as text: the scene, every active text, every active button, every character, the camera and the bars.
     /// </summary>
     public static string Look()
     {
@@ -201,6 +205,10 @@ public static class Program
             text.AppendLine("Character " + person.name + " at " + person.transform.position + " health " + person.Health.ToString("0.##", CultureInfo.InvariantCulture)
                 + "/" + person.MaxHealth.ToString("0.##", CultureInfo.InvariantCulture) + (animator == null ? "" : " state " + animator.currentStateName));
         }
+        if (Camera.main != null)
+            text.AppendLine("Camera at " + Camera.main.transform.position);
+        foreach (var bar in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => Bars.Any(i.name.StartsWith)))
+            text.AppendLine("Bar " + bar.name + ": " + bar.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         return text.ToString();
     }
 }

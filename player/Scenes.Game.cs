@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -13,7 +12,7 @@ public static partial class Scenes
         // Built first so its Awake sets the instance before the others wake.
         var game = Build.Add<Game>("Game", null, "_waveRange", 20f, "_waveDistance", 10f);
 
-        var hero = Characters.Hero(null);
+        var hero = Characters.Hero(null, true);
         var camera = Build.Add<CameraFollow>("Main Camera", null,
             "_target", hero.transform, "_isFollowTarget", true, "_offset", new Vector2(0, 2),
             "_zone", new Rect(0, 2.5f, 4, 1));
@@ -24,7 +23,7 @@ public static partial class Scenes
         var antena = Characters.Antena(prefabs);
         var backgrounds = new[] { GameParts.Background("Background 0", prefabs, 0.1f), GameParts.Background("Background 1", prefabs, 0.3f) };
 
-        var underground = Build.Add<SpriteRenderer>("Underground", null, "m_Sprite", Build.Sprite("Underground", 512, 512));
+        var underground = Build.Renderer(Build.Object("Underground"), Build.Sprite("Underground", 512, 512));
         underground.transform.position = new Vector3(0, -6, 5);
         underground.transform.localScale = new Vector3(100, 1, 1);
 
@@ -35,8 +34,9 @@ public static partial class Scenes
 
         var healthGroup = Build.Ui("Health Panel", canvas).gameObject.AddComponent<CanvasGroup>();
         var health = Build.Ui("Health", healthGroup.transform);
-        Build.Add<HealthPanel>(healthGroup.gameObject,
-            "_healthElement", Build.Image("Health Icon", health), "_energyBar", Build.Set(Build.Image("Energy Bar", healthGroup.transform), "m_FillAmount", 0f));
+        var energy = Build.Image("Energy Bar", healthGroup.transform);
+        energy.fillAmount = 0;
+        Build.Add<HealthPanel>(healthGroup.gameObject, "_healthElement", Build.Image("Health Icon", health), "_energyBar", energy);
 
         var styleGroup = Build.Ui("Style", canvas).gameObject.AddComponent<CanvasGroup>();
         var styleBack = Build.Image("Style Back", styleGroup.transform);
@@ -194,21 +194,9 @@ public static partial class Scenes
             var pause = Window<PauseWindow>("Pause Window", canvas, "PAUSE", out var window);
             var onOff = new[] { "Off", "On" };
             return Build.Set(pause, "_resumeButton", Build.Button("Resume", window, "Resume"),
-                "_music", Option("Music", window, onOff), "_sounds", Option("Sounds", window, onOff),
-                "_buttonsSize", Option("Buttons Size", window, new[] { "Small", "Medium", "Large" }),
-                "_vibration", Option("Vibration", window, onOff), "_audioMixer", new AudioMixer());
-        }
-
-        /// <summary>
-        /// A row that cycles its value button on a click, and the value button itself.
-        /// </summary>
-        static OptionElement Option(string name, Transform parent, string[] values)
-        {
-            var row = Build.Button(name, parent, name);
-            var value = Build.Button(name + " Value", row.transform);
-            Build.Add<ButtonValues>(value.gameObject, "_text", Build.Text(name + " Value Text", value.transform),
-                "_values", values, "_valueColors", new Color[0], "_defaultValueIndex", 1);
-            return Build.Add<OptionElement>(row.gameObject, "_values", value.GetComponent<ButtonValues>());
+                "_music", Build.Option("Music", window, onOff), "_sounds", Build.Option("Sounds", window, onOff),
+                "_buttonsSize", Build.Option("Buttons Size", window, new[] { "Small", "Medium", "Large" }),
+                "_vibration", Build.Option("Vibration", window, onOff), "_audioMixer", Mixer);
         }
     }
 }

@@ -5,14 +5,19 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>
+    /// The one mixer asset that the menu and the level's pause window both set.
+    /// </summary>
+    public static readonly AudioMixer Mixer = new AudioMixer { name = "Mixer" };
+
+    /// <summary>
     /// The boot scene: the logo and the tip that FirstScene fades in and out before it loads the menu.
     /// </summary>
     public static void First()
     {
         var scene = Build.Add<FirstScene>("First Scene", null);
-        Build.Set(scene, "_logo", Build.Add<SpriteRenderer>("Logo", scene.transform, "m_Sprite", Build.Sprite("Logo", 512, 256)),
-            "_tip", Build.Add<SpriteRenderer>("Tip", scene.transform, "m_Sprite", Build.Sprite("Tip", 1024, 256)),
-            "_tipText", Build.Text("Tip Text", Build.Canvas(), "Tip: switch weapons in the middle of a combo to earn more style."));
+        Build.Set(scene, "_logo", Build.Renderer(Build.Object("Logo", scene.transform), Build.Sprite("Logo", 512, 256)),
+            "_tip", Build.Renderer(Build.Object("Tip", scene.transform), Build.Sprite("Tip", 1024, 256)),
+            "_tipText", Build.Text("Tip Text", Build.Canvas(), "Tip: hits fill your energy bar; when it is full, press Special for a strong attack."));
     }
 
     /// <summary>
@@ -40,7 +45,7 @@ public static partial class Scenes
         var syncPanel = Build.Image("Sync Panel", canvas, false);
         Build.Text("Sync Text", syncPanel.transform, "Progress loaded from the cloud");
         var scene = Build.Object("Menu Scene");
-        Build.Add<MenuScene>(scene, "_audioMixer", new AudioMixer { name = "Mixer" }, "_music", MenuParts.Music("Menu Music", scene.transform, 60),
+        Build.Add<MenuScene>(scene, "_audioMixer", Mixer, "_music", MenuParts.Music("Menu Music", scene.transform, 60),
             "_syncPanel", syncPanel.transform);
     }
 
@@ -53,8 +58,6 @@ public static partial class Scenes
     /// </summary>
     private static class MenuParts
     {
-        static readonly Navigation NoNavigation = new Navigation { mode = Navigation.Mode.None };
-
         /// <summary>
         /// Music that plays from the scene's start, as a source set to play on awake.
         /// </summary>
@@ -65,27 +68,7 @@ public static partial class Scenes
             return music;
         }
 
-        /// <summary>
-        /// A button that keys cannot focus: the back buttons (Cancel presses them, keys mode turns them away) and
-        /// the buttons that a screen presses itself.
-        /// </summary>
-        static Button Unfocused(Button button)
-        {
-            button.navigation = NoNavigation;
-            return button;
-        }
-
-        static Button Back(Transform screen) { return Unfocused(Build.Button("Back", screen, "Back")); }
-
-        /// <summary>
-        /// A button whose own object holds its text.
-        /// </summary>
-        static Button TextButton(string name, Transform parent, string text)
-        {
-            var go = Build.Ui(name, parent).gameObject;
-            go.AddComponent<Text>().text = text;
-            return go.AddComponent<Button>();
-        }
+        static Button Back(Transform screen) { return Build.Unfocused(Build.Button("Back", screen, "Back")); }
 
         public static void MainMenu(Transform screens)
         {
@@ -96,7 +79,7 @@ public static partial class Scenes
             var enemy = Build.Add<Animator>(Build.Object("Menu Enemy", characters, false));
             foreach (var animator in new[] { hero, enemy })
             {
-                Build.Add<SpriteRenderer>(animator.gameObject, "m_Sprite", Build.Sprite(animator.name, 256, 256));
+                Build.Renderer(animator.gameObject, Build.Sprite(animator.name, 256, 256));
                 animator.AddState("Clash", 1, true);
             }
             hero.transform.localPosition = new Vector3(-2, -1, 0);
@@ -121,7 +104,7 @@ public static partial class Scenes
             var back = Back(screen);
             var levels = Build.Ui("Levels", screen);
             foreach (var name in new[] { "Easy", "Normal", "Hard" })
-                TextButton(name, levels, name.ToUpperInvariant());
+                Build.TextButton(name, levels, name.ToUpperInvariant());
             Build.Add<DifficultyScreen>(screen.gameObject, "_backButton", back, "_levels", levels);
         }
 
@@ -156,16 +139,16 @@ public static partial class Scenes
         {
             var screen = Build.Ui("Upgrade Screen", screens, false);
             // Beside the move list; the screen's Awake wakes it.
-            var hero = Characters.Hero(null);
+            var hero = Characters.Hero(null, false);
             hero.transform.position = new Vector3(4, -2, 0);
             hero.gameObject.SetActive(false);
 
             var back = Back(screen);
             // The screen pages by itself (Horizontal, shoulder keys) and sends Submit to Buy, so only the moves take focus.
-            var panel = Unfocused(Build.Button("Panel", screen));
+            var panel = Build.Unfocused(Build.Button("Panel", screen));
             var header = Build.Text("Header", screen);
-            var prev = Unfocused(Build.Button("Prev", screen, "<"));
-            var next = Unfocused(Build.Button("Next", screen, ">"));
+            var prev = Build.Unfocused(Build.Button("Prev", screen, "<"));
+            var next = Build.Unfocused(Build.Button("Next", screen, ">"));
             var moves = Build.Ui("Moves", screen).gameObject.AddComponent<CanvasGroup>();
             for (var i = 1; i <= 7; i++)
             {
@@ -175,7 +158,7 @@ public static partial class Scenes
             var xp = Build.Text("XP", screen, "0").gameObject.AddComponent<DynamicText>();
             var inAir = Build.Text("Move State", screen);
             var keys = Build.Text("Move Keys", screen);
-            var buy = Unfocused(Build.Button("Buy", screen, "Buy"));
+            var buy = Build.Unfocused(Build.Button("Buy", screen, "Buy"));
             Build.Add<UpgradeScreen>(screen.gameObject, "_backButton", back, "_hero", hero, "_panelButton", panel,
                 "_headerText", header, "_prevButton", prev, "_nextButton", next, "_moves", moves, "_xpText", xp,
                 "_inAirText", inAir, "_buttonsText", keys, "_buyButton", buy, "_costText", Build.Text("Cost", buy.transform));
@@ -186,12 +169,12 @@ public static partial class Scenes
             var screen = Build.Ui("Options Screen", screens, false);
             var back = Back(screen);
             var onOff = new[] { "Off", "On" };
-            var music = Option("Music", screen, onOff);
-            var sounds = Option("Sounds", screen, onOff);
-            var size = Option("Buttons Size", screen, new[] { "Small", "Medium", "Large" });
-            var vibration = Option("Vibration", screen, onOff);
+            var music = Build.Option("Music", screen, onOff);
+            var sounds = Build.Option("Sounds", screen, onOff);
+            var size = Build.Option("Buttons Size", screen, new[] { "Small", "Medium", "Large" });
+            var vibration = Build.Option("Vibration", screen, onOff);
             // In the order of the localization's languages.
-            var language = Option("Language", screen, new[] { "English", "Russian" });
+            var language = Build.Option("Language", screen, new[] { "English", "Russian" });
             var playServices = Build.Button("Play Services", screen);
             // The screen dims the icon, child 0, while not signed in.
             Build.Image("Play Services Icon", playServices.transform);
@@ -200,18 +183,6 @@ public static partial class Scenes
                 "_buttonsSize", size, "_vibration", vibration, "_language", language, "_playServicesButton", playServices,
                 "_achievementsButton", Build.Button("Achievements", screen, "Achievements"),
                 "_creditsButton", Build.Button("Credits", screen, "Credits"));
-        }
-
-        /// <summary>
-        /// A row (its button works in keys mode) and its value button, which the mouse clicks and which holds the
-        /// value's text.
-        /// </summary>
-        static OptionElement Option(string name, Transform parent, string[] values)
-        {
-            var row = Build.Button(name, parent, name);
-            var value = Unfocused(TextButton(name + " Value", row.transform, values[0]));
-            Build.Add<ButtonValues>(value.gameObject, "_text", value.GetComponent<Text>(), "_values", values, "_valueColors", new Color[0]);
-            return Build.Add<OptionElement>(row.gameObject, "_values", value.GetComponent<ButtonValues>());
         }
 
         public static void Credits(Transform screens)

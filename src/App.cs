@@ -126,11 +126,7 @@ public static class App
         PlayerData data = null;
         if (File.Exists(PlayerDataPath))
         {
-            data = Deserialize(File.ReadAllText(PlayerDataPath));
-            if (data == null)
-            {
-                Debug.Log("Player data could not be read, new data is used");
-            }
+            data = JsonSerializer.Deserialize<PlayerData>(File.ReadAllText(PlayerDataPath), _jsonOptions);
         }
 
         if (data == null)
@@ -140,23 +136,6 @@ public static class App
 
         repaired = data.CheckProperties();
         return data;
-    }
-
-    private static PlayerData Deserialize(string json)
-    {
-        if (string.IsNullOrEmpty(json))
-        {
-            return null;
-        }
-
-        try
-        {
-            return JsonSerializer.Deserialize<PlayerData>(json, _jsonOptions);
-        }
-        catch (JsonException)
-        {
-            return null;
-        }
     }
 
     #endregion
@@ -468,9 +447,9 @@ public static class App
         }
 
         var local = LoadPlayerData();
-        var cloud = Deserialize(GPGS.CloudData);
-        if (cloud != null)
+        if (GPGS.CloudData != null)
         {
+            var cloud = JsonSerializer.Deserialize<PlayerData>(GPGS.CloudData, _jsonOptions);
             cloud.CheckProperties();
             if (IsMoreProgress(cloud, local))
             {

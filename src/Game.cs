@@ -122,7 +122,12 @@ public class Game : MonoBehaviour
 
     private IEnumerator PlayWave(Wave wave, float center)
     {
+        // After the first wave the camera follows the hero along the road until he reaches this wave's range.
         var zone = _cameraFollow.Zone;
+        var road = _waveRange + _waveDistance;
+        _cameraFollow.Zone = new Rect(center - road * 0.5f, zone.y, zone.width + road, zone.height);
+        while (_hero.transform.position.x < center - _waveRange * 0.5f)
+            yield return null;
         _cameraFollow.Zone = new Rect(center, zone.y, zone.width, zone.height);
 
         yield return StartCoroutine(PlayDialogs(wave.Dialogs));
@@ -149,8 +154,13 @@ public class Game : MonoBehaviour
             }, element.Delay);
         }
 
+        // The hero stays within the wave's range while it is fought.
         while (_pendingEnemies > 0 || _waveEnemies.Count > 0)
+        {
+            var position = _hero.transform.position;
+            _hero.transform.position = new Vector3(Mathf.Clamp(position.x, center - _waveRange * 0.5f, center + _waveRange * 0.5f), position.y, position.z);
             yield return null;
+        }
     }
 
     private IEnumerator PlayDialogs(List<Dialog> dialogs)
@@ -201,9 +211,6 @@ public class Game : MonoBehaviour
             data.LevelRanks[App.CurrentDifficulty] = new List<int>();
         var ranks = data.LevelRanks[App.CurrentDifficulty];
 
-        // Levels are played in order; a level started out of order marks the skipped ones with D.
-        while (ranks.Count < App.CurrentGameLevel)
-            ranks.Add(0);
         var record = ranks.Count == App.CurrentGameLevel || rank > ranks[App.CurrentGameLevel];
         if (ranks.Count == App.CurrentGameLevel)
             ranks.Add(rank);

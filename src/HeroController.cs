@@ -39,13 +39,6 @@ public class HeroController : BasePersonController
         }
     }
 
-    private void Start()
-    {
-        // Shots need a level to land in, so the menu's demo hero shoots blanks.
-        if (Game.Instance == null)
-            Destroy(GetComponent<ProjectileLauncher>());
-    }
-
     protected override void Update()
     {
         base.Update();

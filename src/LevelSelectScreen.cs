@@ -93,8 +93,8 @@ public class LevelSelectScreen : BaseScreen {
 			_page = _indicators.Length - 1;
 		}
 
-		// Also stops swipes past either end from replaying the animation.
-		if(prevPage == _page) {
+		// Stops swipes past either end from replaying the animation; Show still refills the icons.
+		if(prevPage == _page && withAnimation) {
 			return;
 		}
 		// Pages beyond the sprite list reuse the last background.

@@ -185,7 +185,8 @@ public class StyleCalculator : MonoBehaviour
 
     /// <summary>
     /// Returns the level where the most weighted time was spent; on a tie the higher level wins
-    /// because of &gt;=. Bonus is added and the result clamped into the level range.
+    /// because of &gt;=, and with no level played the lowest one. Bonus is added and the result
+    /// clamped into the level range.
     /// </summary>
     public int GetFinalLevel(int bonus = 0)
     {
@@ -194,7 +195,7 @@ public class StyleCalculator : MonoBehaviour
 
         for (int i = 0; i < _levelTimes.Length; i++)
         {
-            if (_levelTimes[i] >= time)
+            if (_levelTimes[i] > 0 && _levelTimes[i] >= time)
             {
                 time = _levelTimes[i];
                 level = i;

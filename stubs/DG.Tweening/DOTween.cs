@@ -11,18 +11,19 @@ namespace DG.Tweening
     {
         // Tweens created while this is true run on unscaled time.
         public static bool defaultTimeScaleIndependent;
+        // Set by the scripts; every tween runs once a frame whatever its update type.
         public static UpdateType defaultUpdateType = UpdateType.Normal;
 
         internal static readonly List<Tween> tweens = new List<Tween>();
-        private static DOTweenComponent updater;
+        private static TweenUpdater updater;
 
         // Creates the hidden updater object if it is not there yet.
         public static void Init()
         {
             if (updater != null) return;
-            GameObject go = new GameObject("[DOTween]");
+            GameObject go = new GameObject("Tweens");
             UnityEngine.Object.DontDestroyOnLoad(go);
-            updater = go.AddComponent<DOTweenComponent>();
+            updater = go.AddComponent<TweenUpdater>();
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -42,7 +43,7 @@ namespace DG.Tweening
 
         public static Tweener Shake(DOGetter<Vector3> getter, DOSetter<Vector3> setter, float duration, float strength,
             int vibrato = 10, float randomness = 90, bool ignoreZAxis = true)
-            => Add(new ShakeTweener(null, getter, setter, duration, strength, vibrato, randomness, ignoreZAxis, false, true));
+            => Add(new ShakeTweener(null, getter, setter, duration, strength, vibrato, randomness, ignoreZAxis, false));
 
         // Kills the tweens made on the target; returns how many.
         public static int Kill(object target)
@@ -99,7 +100,7 @@ namespace DG.Tweening
     }
 
     // The hidden kept object that advances the tweens each frame.
-    public class DOTweenComponent : MonoBehaviour
+    public class TweenUpdater : MonoBehaviour
     {
         private void Update() => DOTween.Update();
     }

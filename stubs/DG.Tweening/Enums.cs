@@ -4,12 +4,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, OutExpo, OutElastic, InOutSine, InBack, OutBack }
+    public enum Ease { Linear, OutQuad, InCubic, OutCubic, OutExpo, OutElastic, InOutSine, InBack, OutBack }
 
     public enum LoopType { Restart, Yoyo }
 
-    // Every update type is advanced once per frame; the value is only kept.
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    // Every update type is advanced once per frame.
+    public enum UpdateType { Normal, Fixed }
 
     // Fast turns each Euler angle the shortest way.
     public enum RotateMode { Fast }
@@ -26,9 +26,7 @@ namespace DG.Tweening
             float u = 1 - t;
             switch (ease)
             {
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return 1 - u * u;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * u * u;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1 - u * u * u;
                 case Ease.OutExpo: return 1 - (float)System.Math.Pow(2, -10 * t);

@@ -46,8 +46,8 @@ namespace DG.Tweening
 
         // Shakes the local position and puts it back at the end.
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10,
-            float randomness = 90, bool snapping = false, bool fadeOut = true)
+            float randomness = 90, bool snapping = false)
             => DOTween.Add(new ShakeTweener(target, () => target.localPosition, p => target.localPosition = p, duration,
-                strength, vibrato, randomness, true, snapping, fadeOut));
+                strength, vibrato, randomness, true, snapping));
     }
 }

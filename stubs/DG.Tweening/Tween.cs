@@ -20,7 +20,6 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal bool isRelative;
         internal bool isIndependentUpdate;
-        internal UpdateType updateType;
         internal TweenCallback onStart, onUpdate, onStepComplete, onComplete;
 
         // State.
@@ -36,7 +35,6 @@ namespace DG.Tweening
             this.target = target;
             this.duration = duration;
             isIndependentUpdate = DOTween.defaultTimeScaleIndependent;
-            updateType = DOTween.defaultUpdateType;
         }
 
         // True while the tween is alive and not paused, its delay included. An instance method, not an
@@ -174,7 +172,8 @@ namespace DG.Tweening
         }
     }
 
-    // Random offsets around the start value, about vibrato per second, shrinking to zero and ending at the start.
+    // A shake: the value swings back and forth around its start, vibrato swings a second, each swing's direction the
+    // last one's reversed give or take up to randomness degrees, its reach within the strength and dying out by the end.
     internal sealed class ShakeTweener : Tweener
     {
         private readonly DOGetter<Vector3> getter;
@@ -185,24 +184,22 @@ namespace DG.Tweening
         private bool startFixed;
 
         public ShakeTweener(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, float duration,
-            float strength, int vibrato, float randomness, bool ignoreZAxis, bool snapping, bool fadeOut)
+            float strength, int vibrato, float randomness, bool ignoreZAxis, bool snapping)
             : base(target, duration)
         {
             this.getter = getter;
             this.setter = setter;
             this.snapping = snapping;
             ease = Ease.Linear;
-            int count = Math.Max(2, Mathf.RoundToInt(vibrato * duration));
-            offsets = new Vector3[count + 1];
-            float angle = UnityEngine.Random.Range(0f, 360f);
-            for (int i = 1; i < count; i++)
+            // The first and the last offsets stay zero, so the shake starts and ends at the start value.
+            offsets = new Vector3[Math.Max(2, Mathf.RoundToInt(vibrato * duration)) + 1];
+            float direction = UnityEngine.Random.Range(0f, 360f) * Mathf.Deg2Rad;
+            for (int i = 1; i < offsets.Length - 1; i++)
             {
-                float size = strength * (fadeOut ? 1 - (float)i / count : 1);
-                float z = ignoreZAxis ? 0 : UnityEngine.Random.Range(-1f, 1f);
-                float flat = Mathf.Sqrt(1 - z * z);
-                float radians = angle * Mathf.PI / 180;
-                offsets[i] = new Vector3(Mathf.Cos(radians) * flat, Mathf.Sin(radians) * flat, z) * size;
-                angle += 180 + UnityEngine.Random.Range(-randomness, randomness);
+                direction += (180 + UnityEngine.Random.Range(-randomness, randomness)) * Mathf.Deg2Rad;
+                float reach = strength * (offsets.Length - 1 - i) / (offsets.Length - 1);
+                float depth = ignoreZAxis ? 0 : UnityEngine.Random.Range(-reach, reach);
+                offsets[i] = new Vector3(Mathf.Cos(direction) * reach, Mathf.Sin(direction) * reach, depth);
             }
         }
 

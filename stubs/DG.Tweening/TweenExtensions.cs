@@ -40,11 +40,8 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween
-        {
-            t.updateType = updateType;
-            return t;
-        }
+        // Every update type runs once a frame.
+        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween => t;
 
         // True runs the tween on unscaled time.
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
@@ -93,11 +90,9 @@ namespace DG.Tweening
 
         public static void Complete(this Tween t, bool withCallbacks) => t?.Finish(withCallbacks, false);
 
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
-            if (t == null) return;
-            if (complete) t.Finish(true, false);
-            t.alive = false;
+            if (t != null) t.alive = false;
         }
 
         public static T Pause<T>(this T t) where T : Tween

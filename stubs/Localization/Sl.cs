@@ -19,11 +19,6 @@ namespace SimpleLocalization.Models
         }
 
         public string Id { get; private set; }
-
-        public override string ToString()
-        {
-            return Id;
-        }
     }
 
     /// <summary>

@@ -1,26 +1,66 @@
 // Stand-in for Google Play Games services (a sign-in service with achievements and a cloud save):
-// a plain in-memory version. Sign-in always succeeds, achievement progress is kept per id and the
-// cloud save is one string slot.
+// a plain version. Sign-in always succeeds and achievement progress is kept per id; the signed-in
+// player and the one cloud save slot last across runs, as the service keeps them, in GPGS.json
+// under the persistent data path.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 public static class GPGS
 {
     private static readonly Dictionary<string, float> _progress = new Dictionary<string, float>();
+    private static string _path;
+    private static Account _account;
 
-    public static bool IsLogined { get; private set; }
+    /// <summary>
+    /// What the service keeps for this device.
+    /// </summary>
+    private sealed class Account
+    {
+        public bool IsLogined { get; set; }
+        public string CloudData { get; set; }
+    }
+
+    private static Account Kept
+    {
+        get
+        {
+            var path = Path.Combine(UnityEngine.Application.persistentDataPath, "GPGS.json");
+            if (_path != path)
+            {
+                _path = path;
+                _account = File.Exists(path) ? JsonSerializer.Deserialize<Account>(File.ReadAllText(path)) : new Account();
+            }
+            return _account;
+        }
+    }
+
+    public static bool IsLogined
+    {
+        get { return Kept.IsLogined; }
+    }
 
     /// <summary>
     /// The one cloud save slot; null while nothing is saved.
     /// </summary>
-    public static string CloudData { get; set; }
+    public static string CloudData
+    {
+        get { return Kept.CloudData; }
+        set
+        {
+            Kept.CloudData = value;
+            Keep();
+        }
+    }
 
     /// <summary>
     /// Signs in and calls back at once with the result, which is always a success.
     /// </summary>
     public static void Login(Action<bool> callback)
     {
-        IsLogined = true;
+        Kept.IsLogined = true;
+        Keep();
         UnityEngine.Debug.Log("GPGS: signed in");
         if (callback != null)
         {
@@ -30,8 +70,15 @@ public static class GPGS
 
     public static void Logout()
     {
-        IsLogined = false;
+        Kept.IsLogined = false;
+        Keep();
         UnityEngine.Debug.Log("GPGS: signed out");
+    }
+
+    private static void Keep()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(_path));
+        File.WriteAllText(_path, JsonSerializer.Serialize(_account));
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): an animator with parameters and the states the host gives it.
-// A trigger of a state's name, or Play, enters that state (where the current state lets the trigger out); a state that does not loop goes back to the first
-// state at its end; the state's child objects are shown only while it is the current one.
+// A trigger of a state's name, or Play, enters that state (where the current state lets the trigger out), and the first state goes to a state while its bool
+// is set; a state that does not loop goes back to the first state at its end; the state's child objects are shown only while it is the current one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,10 @@ namespace UnityEngine
         /// The triggers that may leave the state before its end, as its transitions out; null lets every trigger.
         /// </summary>
         public string[] exits;
+        /// <summary>
+        /// A bool that takes the first state into this one while it is set, as a transition on that condition; null for none.
+        /// </summary>
+        public string whileBool;
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         public GameObject[] shown = new GameObject[0];
     }
@@ -43,7 +47,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        [SerializeField] List<AnimatorState> m_States = new List<AnimatorState>();
+        [SerializeField] List<AnimatorState> _states = new List<AnimatorState>();
         readonly Dictionary<string, float> _parameters = new Dictionary<string, float>();
         readonly List<string> _triggers = new List<string>();
         int _current = -1;
@@ -55,7 +59,7 @@ namespace UnityEngine
         /// <summary>
         /// The current state's name, for the host's look.
         /// </summary>
-        public string currentStateName { get { return _current < 0 ? null : m_States[_current].name; } }
+        public string currentStateName { get { return _current < 0 ? null : _states[_current].name; } }
 
         /// <summary>
         /// The host's part: adds a state, with its behaviours and the child objects shown while it plays.
@@ -63,7 +67,7 @@ namespace UnityEngine
         public AnimatorState AddState(string name, float length = 1, bool loop = false, string tag = null, params GameObject[] shown)
         {
             var state = new AnimatorState { name = name, length = length, loop = loop, tag = tag, shown = shown };
-            m_States.Add(state);
+            _states.Add(state);
             return state;
         }
 
@@ -80,47 +84,52 @@ namespace UnityEngine
 
         public void ResetTrigger(string name) { _triggers.Remove(name); }
 
-        public void Play(string stateName) { _requested = m_States.FindIndex(s => s.name == stateName); }
+        public void Play(string stateName) { _requested = _states.FindIndex(s => s.name == stateName); }
         public void Play(int stateIndex) { _requested = stateIndex; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (_current < 0)
                 return new AnimatorStateInfo();
-            var state = m_States[_current];
+            var state = _states[_current];
             return new AnimatorStateInfo { state = state, normalizedTime = _time / Mathf.Max(state.length, 0.0001f) };
         }
 
+        // Without scaled time (the pause) nothing advances: a trigger set meanwhile waits.
         internal void Step(float deltaTime)
         {
-            if (m_States.Count == 0)
+            if (_states.Count == 0 || deltaTime == 0)
                 return;
             if (_current < 0)
             {
-                foreach (var shown in m_States.SelectMany(s => s.shown))
+                foreach (var shown in _states.SelectMany(s => s.shown))
                     shown.SetActive(false);
                 Enter(0);
             }
-            else if (_requested >= 0 && _requested < m_States.Count)
+            else if (_requested >= 0 && _requested < _states.Count)
             {
                 Enter(_requested);
             }
+            else if (_current == 0 && _states.Exists(s => s.whileBool != null && GetBool(s.whileBool)))
+            {
+                Enter(_states.FindIndex(s => s.whileBool != null && GetBool(s.whileBool)));
+            }
             else
             {
-                var exits = m_States[_current].exits;
-                var trigger = _triggers.LastOrDefault(t => m_States.Any(s => s.name == t) && (exits == null || exits.Contains(t)));
+                var exits = _states[_current].exits;
+                var trigger = _triggers.LastOrDefault(t => _states.Any(s => s.name == t) && (exits == null || exits.Contains(t)));
                 if (trigger != null)
                 {
                     _triggers.Remove(trigger);
-                    Enter(m_States.FindIndex(s => s.name == trigger));
+                    Enter(_states.FindIndex(s => s.name == trigger));
                 }
             }
             _requested = -1;
             _time += deltaTime * speed;
-            var state = m_States[_current];
+            var state = _states[_current];
             foreach (var behaviour in state.behaviours)
                 behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
-            if (!state.loop && _time >= state.length && _current == m_States.IndexOf(state))
+            if (!state.loop && _time >= state.length && _current == _states.IndexOf(state))
                 Enter(0);
         }
 
@@ -128,7 +137,7 @@ namespace UnityEngine
         {
             if (_current >= 0)
             {
-                var old = m_States[_current];
+                var old = _states[_current];
                 foreach (var behaviour in old.behaviours)
                     behaviour.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0);
                 foreach (var shown in old.shown)
@@ -136,7 +145,7 @@ namespace UnityEngine
             }
             _current = index;
             _time = 0;
-            var state = m_States[index];
+            var state = _states[index];
             foreach (var shown in state.shown)
                 shown.SetActive(true);
             foreach (var behaviour in state.behaviours)

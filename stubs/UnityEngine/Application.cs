@@ -50,10 +50,8 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return HasKey(key) ? Values[key].GetInt32() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return HasKey(key) ? Values[key].GetSingle() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return HasKey(key) ? Values[key].GetString() : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
-        public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement(value); }
         public static void SetString(string key, string value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 
         public static void Save()
@@ -95,23 +93,19 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        internal readonly Type[] types;
 
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
+        public RequireComponent(params Type[] requiredComponents) { types = requiredComponents; }
     }
 }
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Console.WriteLine("Analytics: " + customEventName + " {" + string.Join(", ", eventData.Select(p => p.Key + ": " + p.Value)) + "}");
-            return AnalyticsResult.Ok;
         }
     }
 }

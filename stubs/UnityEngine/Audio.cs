@@ -19,19 +19,19 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1;
-        [SerializeField] float m_Pitch = 1;
+        [SerializeField] AudioClip _clip;
+        [SerializeField] float _volume = 1;
+        [SerializeField] float _pitch = 1;
         float _startTime = float.NegativeInfinity;
         float _pausedAt = float.NaN;
 
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+        public AudioClip clip { get { return _clip; } set { _clip = value; } }
+        public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
+        public float pitch { get { return _pitch; } set { _pitch = value; } }
 
         public bool isPlaying
         {
-            get { return m_Clip != null && float.IsNaN(_pausedAt) && Time.unscaledTime - _startTime < m_Clip.length / Mathf.Max(Mathf.Abs(m_Pitch), 0.01f); }
+            get { return _clip != null && float.IsNaN(_pausedAt) && Time.unscaledTime - _startTime < _clip.length / Mathf.Max(Mathf.Abs(_pitch), 0.01f); }
         }
 
         public void Play()
@@ -68,11 +68,7 @@ namespace UnityEngine.Audio
     {
         readonly Dictionary<string, float> _values = new Dictionary<string, float>();
 
-        public bool SetFloat(string name, float value)
-        {
-            _values[name] = value;
-            return true;
-        }
+        public void SetFloat(string name, float value) { _values[name] = value; }
 
         public bool GetFloat(string name, out float value) { return _values.TryGetValue(name, out value); }
     }

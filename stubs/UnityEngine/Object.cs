@@ -114,8 +114,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent require in Attribute.GetCustomAttributes(type, typeof(RequireComponent), true))
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                    if (required != null && GetComponent(required) == null)
+                foreach (var required in require.types)
+                    if (GetComponent(required) == null)
                         AddComponent(required);
             if (type == typeof(Transform))
                 return transform;
@@ -172,18 +172,18 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool _enabled = true;
         internal bool awoken;
         internal bool enableCalled;
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get { return _enabled; }
             set
             {
-                if (m_Enabled == value)
+                if (_enabled == value)
                     return;
-                m_Enabled = value;
+                _enabled = value;
                 if (awoken && gameObject.activeInHierarchy)
                 {
                     if (value)
@@ -194,7 +194,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
 
         // Engine-side bookkeeping on enable and disable, beside the scripts' own OnEnable and OnDisable.
         internal virtual void EngineEnable() { }

@@ -20,7 +20,7 @@ namespace UnityEngine
 
     public class Collision { }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { VelocityChange }
 
     public class Rigidbody : Component
     {

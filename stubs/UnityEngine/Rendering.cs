@@ -19,26 +19,25 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] int m_SortingOrder;
+        [SerializeField] Sprite _sprite;
+        [SerializeField] Color _color = Color.white;
+        [SerializeField] int _sortingOrder;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public Sprite sprite { get { return _sprite; } set { _sprite = value; } }
+        public Color color { get { return _color; } set { _color = value; } }
+        public int sortingOrder { get { return _sortingOrder; } set { _sortingOrder = value; } }
     }
 
     public class Camera : Behaviour
     {
-        [SerializeField] float m_OrthographicSize = 5;
-        [SerializeField] float m_Aspect = 16f / 9;
+        [SerializeField] float _orthographicSize = 5;
 
         public static Camera main { get { return Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); } }
 
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float aspect { get { return m_Aspect; } set { m_Aspect = value; } }
+        public float orthographicSize { get { return _orthographicSize; } set { _orthographicSize = value; } }
+        public float aspect { get { return 16f / 9; } }
         public int pixelHeight { get { return 1080; } }
-        public int pixelWidth { get { return Mathf.RoundToInt(1080 * m_Aspect); } }
+        public int pixelWidth { get { return Mathf.RoundToInt(1080 * aspect); } }
     }
 
     public class ParticleSystem : Component

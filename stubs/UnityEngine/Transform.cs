@@ -5,17 +5,17 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
-        [SerializeField] Vector3 m_LocalPosition;
-        [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField] Vector3 m_LocalScale = Vector3.one;
+        [SerializeField] Vector3 _localPosition;
+        [SerializeField] Quaternion _localRotation = Quaternion.identity;
+        [SerializeField] Vector3 _localScale = Vector3.one;
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
 
         internal void CopyFrom(Transform other)
         {
-            m_LocalPosition = other.m_LocalPosition;
-            m_LocalRotation = other.m_LocalRotation;
-            m_LocalScale = other.m_LocalScale;
+            _localPosition = other._localPosition;
+            _localRotation = other._localRotation;
+            _localScale = other._localScale;
             _parent = other._parent;
             if (_parent != null)
                 _parent.children[_parent.children.IndexOf(other)] = this;
@@ -48,7 +48,7 @@ namespace UnityEngine
                 this.position = position;
                 this.rotation = rotation;
                 var parentScale = parent == null ? Vector3.one : parent.lossyScale;
-                m_LocalScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
+                _localScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
             }
             if (!wasActive && gameObject.activeInHierarchy)
                 Engine.Activate(gameObject);
@@ -58,25 +58,25 @@ namespace UnityEngine
 
         static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+        public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+        public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
+        public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
+        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
         public Quaternion rotation
         {
-            get { return _parent == null ? m_LocalRotation : _parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
+            set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-        public Vector3 lossyScale { get { return _parent == null ? m_LocalScale : Vector3.Scale(_parent.lossyScale, m_LocalScale); } }
+        public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
         public Vector3 position
         {
-            get { return _parent == null ? m_LocalPosition : _parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+            get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
+            set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
         }
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
@@ -91,13 +91,13 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
-        [SerializeField] Vector2 m_OffsetMin;
-        [SerializeField] Vector2 m_OffsetMax;
+        [SerializeField] Vector2 _sizeDelta = new Vector2(100, 100);
+        [SerializeField] Vector2 _offsetMin;
+        [SerializeField] Vector2 _offsetMax;
 
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 offsetMin { get { return m_OffsetMin; } set { m_OffsetMin = value; } }
-        public Vector2 offsetMax { get { return m_OffsetMax; } set { m_OffsetMax = value; } }
-        public Rect rect { get { return new Rect(-m_SizeDelta.x * 0.5f, -m_SizeDelta.y * 0.5f, m_SizeDelta.x, m_SizeDelta.y); } }
+        public Vector2 sizeDelta { get { return _sizeDelta; } set { _sizeDelta = value; } }
+        public Vector2 offsetMin { get { return _offsetMin; } set { _offsetMin = value; } }
+        public Vector2 offsetMax { get { return _offsetMax; } set { _offsetMax = value; } }
+        public Rect rect { get { return new Rect(-_sizeDelta.x * 0.5f, -_sizeDelta.y * 0.5f, _sizeDelta.x, _sizeDelta.y); } }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UI (not Unity's code): graphics, selectables and buttons, the event system.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -14,7 +15,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> _listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { _listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
         public void RemoveAllListeners() { _listeners.Clear(); }
 
         public void Invoke()
@@ -29,13 +29,13 @@ namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        [SerializeField] float m_Alpha = 1;
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] bool m_BlocksRaycasts = true;
+        [SerializeField] float _alpha = 1;
+        [SerializeField] bool _interactable = true;
+        [SerializeField] bool _blocksRaycasts = true;
 
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+        public float alpha { get { return _alpha; } set { _alpha = Mathf.Clamp01(value); } }
+        public bool interactable { get { return _interactable; } set { _interactable = value; } }
+        public bool blocksRaycasts { get { return _blocksRaycasts; } set { _blocksRaycasts = value; } }
     }
 }
 
@@ -75,11 +75,20 @@ namespace UnityEngine.EventSystems
                 current = null;
         }
 
-        // Submit goes to the selected button, as the engine's input module sends it.
+        // Submit goes to the selected button, as the engine's input module sends it; a press of a move axis moves
+        // the selection to the next (down, right) or previous (up, left) selectable that keys can reach, in screen order.
         void Update()
         {
             if (Input.GetButtonDown("Submit") && currentSelectedGameObject != null)
                 currentSelectedGameObject.GetComponent<UI.Button>()?.OnSubmit(new BaseEventData(this));
+            var step = Input.GetButtonDown("Vertical") ? -Math.Sign(Input.GetAxis("Vertical")) : Input.GetButtonDown("Horizontal") ? Math.Sign(Input.GetAxis("Horizontal")) : 0;
+            if (step == 0 || currentSelectedGameObject == null)
+                return;
+            var reachable = Engine.objects.Where(o => o.transform.parent == null).SelectMany(o => o.GetComponentsInChildren<UI.Selectable>())
+                .Where(s => s.gameObject == currentSelectedGameObject || (s.IsActive() && s.IsInteractable() && s.navigation.mode != UI.Navigation.Mode.None)).ToList();
+            var current = reachable.FindIndex(s => s.gameObject == currentSelectedGameObject);
+            if (current >= 0 && current + step >= 0 && current + step < reachable.Count)
+                SetSelectedGameObject(reachable[current + step].gameObject);
         }
     }
 }
@@ -89,49 +98,49 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Graphic : UIBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] Color _color = Color.white;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual Color color { get { return _color; } set { _color = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Image : Graphic
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1;
+        [SerializeField] Sprite _sprite;
+        [SerializeField] float _fillAmount = 1;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public Sprite sprite { get { return _sprite; } set { _sprite = value; } }
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
     }
 
     public class Text : Graphic
     {
-        [SerializeField] string m_Text = "";
+        [SerializeField] string _text = "";
         const int FontSize = 14;
 
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public float preferredWidth { get { return m_Text.Length * FontSize * 0.5f; } }
+        public virtual string text { get { return _text; } set { _text = value ?? ""; } }
+        public float preferredWidth { get { return _text.Length * FontSize * 0.5f; } }
     }
 
     public class GraphicRaycaster : UIBehaviour { }
 
     public struct Navigation
     {
-        public enum Mode { None, Horizontal, Vertical, Automatic, Explicit }
+        public enum Mode { None, Automatic }
 
         public Mode mode { get; set; }
     }
 
     public class Selectable : UIBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
+        [SerializeField] bool _interactable = true;
+        [SerializeField] Navigation _navigation = new Navigation { mode = Navigation.Mode.Automatic };
         bool _pointerDown;
 
         public static List<Selectable> allSelectables { get; private set; } = new List<Selectable>();
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
+        public bool interactable { get { return _interactable; } set { _interactable = value; } }
+        public Navigation navigation { get { return _navigation; } set { _navigation = value; } }
 
         internal override void EngineEnable() { allSelectables.Add(this); }
 
@@ -143,7 +152,7 @@ namespace UnityEngine.UI
 
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable)
+            if (!_interactable)
                 return false;
             for (var t = transform; t != null; t = t.parent)
             {
