@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using SimpleLocalization.Models;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -35,9 +34,8 @@ public class JobTests : GameTest
         PlayerPrefs.SetInt("Music", 1);
         Open("Menu");
         Run("wait 0.1");
-        var mixer = (AudioMixer)typeof(MenuScene).GetField("_audioMixer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MenuScene.Instance);
-        Assert.True(mixer.GetFloat("Music", out var music) && music == 0);
-        Assert.True(mixer.GetFloat("Sounds", out var sounds) && sounds == -80);
+        Assert.True(Scenes.Mixer.GetFloat("Music", out var music) && music == 0);
+        Assert.True(Scenes.Mixer.GetFloat("Sounds", out var sounds) && sounds == -80);
         Program.Wait(0.5f);
         Assert.False(Program.TakesClicks(Find<Button>("Story")));
         Run("wait 2\nclick Story\nwait 1");
@@ -76,7 +74,11 @@ public class JobTests : GameTest
         Assert.Equal("B", Text("Level 2 Rank"));
         Run("swipe left\nwait 0.5");
         Assert.Equal("3", Text("Level 1 Number"));
-        Run("key JoystickButton4\nwait 0.5\nclick Level 1");
+        Run("key JoystickButton4\nwait 0.5");
+        Assert.Equal("A", Text("Level 1 Rank"));
+        Run("click Back\nwait 1\nclick Normal\nwait 1");
+        Assert.Null(Find<Image>("Level 1 Rank Corner"));
+        Run("click Level 1");
         WaitFor(() => Program.Scene == "Start Cartoons", 2);
     }
 
@@ -94,8 +96,14 @@ public class JobTests : GameTest
         Assert.Equal(1, App.LoadPlayerData().Upgrades[PlayerData.UpgradeLife]);
         Run("click Move 3");
         Assert.Equal("SHOOT", Text("Move Keys"));
-        var hero = Find<HeroController>().GetComponent<Animator>();
-        WaitFor(() => hero.currentStateName == "Shoot", 3);
+        var hero = Find<HeroController>();
+        var animator = hero.GetComponent<Animator>();
+        WaitFor(() => animator.currentStateName == "Shoot", 3);
+        Run("click Next\nwait 1\nclick Move 5");
+        Assert.Equal(Sl.GetValue("In air"), Text("Move State"));
+        WaitFor(() => hero.InAir && animator.currentStateName == "Attack", 3);
+        WaitFor(() => !hero.InAir, 3);
+        Assert.Equal(-2, hero.transform.position.y);
     }
 
     [Fact]
@@ -121,14 +129,15 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void CartoonsAdvanceOnJumpThenOpenTheLevel()
+    public void CartoonsAdvanceOnAClickJumpOrFireThenOpenTheLevel()
     {
         Open("Start Cartoons");
         Run("wait 1.5");
         Assert.Equal(Sl.GetValue("Start Cartoon 0"), Text("Dialog Text"));
-        Run("hold Jump 0.1\nwait 1");
+        Run("click\nwait 1");
         Assert.Equal(Sl.GetValue("Start Cartoon 1"), Text("Dialog Text"));
-        for (var i = 0; i < 5; i++)
+        Run("hold Jump 0.1\nwait 1.5");
+        for (var i = 0; i < 4; i++)
             Run("hold Fire 0.1\nwait 1.5");
         WaitFor(() => Program.Scene == "Game", 2);
     }
@@ -155,7 +164,21 @@ public class JobTests : GameTest
         Assert.True(Game.Instance.StyleCalculator.Combo > 0);
         Assert.True(Find<Image>("Energy Bar").fillAmount > 0);
         Assert.Equal(1, App.CachedPlayerData.HitsAtOnce);
-        Assert.True(Camera.main.transform.position.x > 0);
+
+        // The camera stays with the hero as he walks on, and the next wave waits for him at its range (centre 30, 20 wide).
+        WaitFor(() =>
+        {
+            foreach (var enemy in Object.FindObjectsOfType<Fighter>())
+                enemy.Damage(5, Vector2.zero, false, true);
+            return Find<Fighter>() == null;
+        }, 10);
+        Run("hold Horizontal 3\nwait 1");
+        Assert.InRange(hero.transform.position.x, 12, 19.9f);
+        Assert.Equal(hero.transform.position.x, Camera.main.transform.position.x, 0);
+        Assert.Null(Find<Fighter>());
+        Run("hold Horizontal 1.5\nwait 1");
+        Assert.NotNull(Find<Fighter>());
+        Assert.InRange(Camera.main.transform.position.x - hero.transform.position.x, 0, 5 * 16f / 9);
     }
 
     [Fact]
@@ -168,7 +191,7 @@ public class JobTests : GameTest
         Game.Instance.Hero.transform.position = new Vector3(-9, 0);
         demon.Damage(3, Vector2.zero, false, true);
         Run("wait 0.1");
-        Assert.Equal(0.9f, Find<Image>("Boss Health").fillAmount, 2);
+        Assert.Contains("Bar Boss Health: 0.9", Program.Look());
         var beep = Find<AudioSource>("Beep");
         WaitFor(() => beep.isPlaying, 3);
         WaitFor(() => demon.transform.position.x > 9.9f, 60);
@@ -179,15 +202,22 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTimeAppliesOptionsAndResumes()
+    public void PauseStopsTimeAndAttacksAppliesOptionsAndResumes()
     {
         Open("Game");
-        Run("wait 1\nclick Skip\nwait 1\nkey Escape");
+        Run("wait 1\nclick Skip");
+        var hero = Game.Instance.Hero;
+        WaitFor(() => Find<Fighter>() != null && Find<Fighter>().transform.position.x - hero.transform.position.x < 1.6f, 5);
+        Run("key Escape");
         Assert.Equal(0, Time.timeScale);
         var time = Time.time;
-        Run("wait 1");
+        Run("hold Attack 0.1\nwait 1");
         Assert.Equal(time, Time.time);
-        Run("click Sounds Value\nwait 0.5\nclick Resume\nwait 1");
+        Assert.NotEqual("Attack", hero.GetComponent<Animator>().currentStateName);
+        Assert.Equal(Find<Fighter>().MaxHealth, Find<Fighter>().Health);
+        Run("click\nclick Sounds Value\nwait 0.5");
+        Assert.True(Scenes.Mixer.GetFloat("Sounds", out var sounds) && sounds == 0);
+        Run("click Resume\nwait 1");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt("Sounds"));
         Assert.Contains("\"Sounds\":1", File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json")));
@@ -205,11 +235,14 @@ public class JobTests : GameTest
         {
             foreach (var fighter in Object.FindObjectsOfType<Fighter>())
                 fighter.Damage(5, Vector2.zero, false, true);
+            Run("hold Horizontal 0.5");
             return Game.Instance.DialogPanel.IsDialog;
         }, 60);
         Run("wait 1\nclick Skip");
         WaitFor(() => Find<CompletedWindow>() != null, 3);
         Run("wait 3");
+        // No style level was reached, so the style ranks lowest.
+        Assert.Equal("D", Text("Style Value"));
         var data = App.LoadPlayerData();
         Assert.Single(data.LevelRanks[0]);
         Assert.EndsWith("(" + data.XpPoints + ")</size>", Text("XP Value"));
@@ -254,9 +287,22 @@ public class JobTests : GameTest
         data.LevelRanks[0].Add(2);
         App.SavePlayerData(data);
         Restart();
-        App.Init();
+        Open("Menu");
+        Run("wait 2.5\nclick Options\nwait 1\nclick Play Services\nwait 0.5");
         Assert.Equal(new List<int> { 2 }, App.CachedPlayerData.LevelRanks[0]);
         Assert.Equal(0, App.CachedPlayerData.Upgrades[PlayerData.UpgradeLife]);
+
+        // Signed in, the next run's menu puts the progress into the cloud, and a run after the file is lost takes it back.
+        Restart();
+        Open("Menu");
+        Run("wait 2.5");
+        Restart();
+        File.Delete(file);
+        Open("Menu");
+        Run("wait 2.5");
+        Assert.Equal("Progress loaded from the cloud", Text("Sync Text"));
+        Assert.Equal(new List<int> { 2 }, App.LoadPlayerData().LevelRanks[0]);
+        Assert.Equal(70, App.LoadPlayerData().XpPoints);
     }
 
     [Fact]
@@ -284,8 +330,10 @@ public class JobTests : GameTest
         Assert.False(Cursor.visible);
         Assert.False(Find<GraphicRaycaster>().enabled);
         Assert.Equal("Story", EventSystem.current.currentSelectedGameObject.name);
-        Run("hold Submit 0.1\nwait 1");
-        Assert.Equal("Easy", EventSystem.current.currentSelectedGameObject.name);
+        Run("hold -Vertical 0.1");
+        Assert.Equal("Options", EventSystem.current.currentSelectedGameObject.name);
+        Run("hold Vertical 0.1\nhold Submit 0.1\nwait 1\nhold -Vertical 0.1");
+        Assert.Equal("Normal", EventSystem.current.currentSelectedGameObject.name);
         Assert.Equal(90, Find<Button>("Back").transform.localEulerAngles.y, 1);
         Run("hold Cancel 0.1\nwait 1\nclick Options\nwait 1");
         Assert.Equal(InputMode.Mouse, InputModeChecker.InputMode);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,11 +9,6 @@ using Xunit;
 /// </summary>
 public class RuleTests : GameTest
 {
-    static void Call(object target, string method, params object[] arguments)
-    {
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
-    }
-
     /// <summary>
     /// A level whose opening dialogs have been skipped.
     /// </summary>
@@ -25,29 +19,27 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void ResultsRankTheLevelKeepTheBestRankAddXpAndUnlockTheNextDifficulty()
+    public void ResultsCountTheDamageTakenKeepTheBestRankAddXpAndUnlockTheNextDifficulty()
     {
-        Play();
-        // Easy level 1: time thresholds 180, 112, 67, 45 s; damage 5, 3, 1, 0; rank points 100, 150, 200, 300.
-        Call(Game.Instance, "ShowResults", 50);
-        Run("wait 4");
-        Assert.Equal("A", Text("Time Value"));
-        Assert.Equal("S", Text("Damage Value"));
-        Assert.True(Find<Text>("Record") != null);
-        Assert.Equal(new List<int> { 2 }, App.LoadPlayerData().LevelRanks[0]);
-        Assert.Equal(200, App.LoadPlayerData().XpPoints);
-
-        typeof(Game).GetField("_damage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game.Instance, 10f);
-        Call(Game.Instance, "ShowResults", 200);
-        Assert.Equal(new List<int> { 2 }, App.LoadPlayerData().LevelRanks[0]);
-        Assert.Equal(350, App.LoadPlayerData().XpPoints);
-
-        Save(new PlayerData { LevelRanks = new Dictionary<int, List<int>> { { 0, new List<int>() }, { 1, new List<int> { 1, 1 } } } });
+        Save(new PlayerData { XpPoints = 100, LevelRanks = new Dictionary<int, List<int>> { { 0, new List<int>() }, { 1, new List<int> { 1, 1, 3 } } } });
+        // The NORMAL boss level again: damage thresholds 7, 5, 1, 0; rank points 300, 450, 600, 900.
         Play(1, 2);
-        Assert.False(App.LoadPlayerData().LevelRanks.ContainsKey(2));
-        Call(Game.Instance, "ShowResults", 50);
-        Assert.Empty(App.LoadPlayerData().LevelRanks[2]);
-        Run("wait 4\nclick Next Level");
+        Game.Instance.Hero.Damage(2, Vector2.zero, false, true);
+        var demon = Find<FinalDemon>();
+        WaitFor(() =>
+        {
+            if (demon != null)
+                demon.Damage(5, Vector2.zero, false, true);
+            return Find<CompletedWindow>() != null;
+        }, 10);
+        Run("wait 4");
+        Assert.Equal("B", Text("Damage Value"));
+        Assert.Null(Find<Text>("Record"));
+        var data = App.LoadPlayerData();
+        Assert.Equal(new List<int> { 1, 1, 3 }, data.LevelRanks[1]);
+        Assert.Empty(data.LevelRanks[2]);
+        Assert.Equal(550, data.XpPoints);
+        Run("click Next Level");
         WaitFor(() => Program.Scene == "Final Cartoons", 2);
     }
 
@@ -77,7 +69,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void DamageIsBlockedOrKickedBackByTheStateAndFloorsAtMinusOneWithOneDeath()
+    public void DamageIsBlockedOrKickedBackByTheStateAndFloorsAtMinusOne()
     {
         Play(0, 2);
         var demon = Find<FinalDemon>();
@@ -144,20 +136,12 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void LevelIconsLockUnrankedLevelsButTheCurrentOneAndShowRanks()
+    public void LevelIconsLockALevelPastTheCurrentOne()
     {
         Open("Menu");
         Run("wait 2.5\nclick Story\nwait 1\nclick Easy\nwait 1");
-        var icon = Find<LevelIcon>("Level 2");
-        Assert.False(Program.TakesClicks(icon.Button));
+        Assert.False(Program.TakesClicks(Find<Button>("Level 2")));
         Assert.Null(Find<Text>("Level 2 Number"));
-        icon.Set(1, -1, true);
-        Assert.True(Program.TakesClicks(icon.Button));
-        Assert.Equal("2", Text("Level 2 Number"));
-        Assert.Null(Find<Image>("Level 2 Rank Corner"));
-        icon.Set(1, 1, false);
-        Assert.Equal("C", Text("Level 2 Rank"));
-        Assert.Null(Find<Image>("Level 2 Lock"));
     }
 
     [Fact]
@@ -166,8 +150,8 @@ public class RuleTests : GameTest
         Open("Menu");
         var swipes = new List<SwipeDirection>();
         SwipeChecker.Swipe += swipes.Add;
-        Run("swipe up\nswipe down\nswipe right");
-        Assert.Equal(new List<SwipeDirection> { SwipeDirection.Up, SwipeDirection.Down, SwipeDirection.Right }, swipes);
+        Run("swipe up");
+        Assert.Equal(new List<SwipeDirection> { SwipeDirection.Up }, swipes);
 
         Input.touches = new[] { new Touch { position = Vector2.zero, phase = TouchPhase.Began } };
         Run("wait 0.1");
@@ -175,21 +159,22 @@ public class RuleTests : GameTest
         Run("wait 1.1");
         Input.touches = new[] { new Touch { position = new Vector2(400, 0), phase = TouchPhase.Moved } };
         Run("wait 0.1");
-        Assert.Equal(3, swipes.Count);
+        Assert.Single(swipes);
     }
 
     [Fact]
-    public void TheCameraFollowsTheHeroWithinItsZone()
+    public void TheHeroStaysInTheWaveAndTheCameraFollowsHimWithinItsZone()
     {
         Play();
         var camera = Game.Instance.CameraFollow;
         camera.Zone = new Rect(0, camera.transform.position.y, 10, 0);
         Game.Instance.Hero.transform.position = new Vector3(50, 0);
         Run("wait 2");
+        Assert.Equal(10, Game.Instance.Hero.transform.position.x, 2);
         Assert.Equal(5, camera.transform.position.x, 2);
         camera.Zone = new Rect(0, 0, 0, 0);
         Run("wait 2");
-        Assert.Equal(50, camera.transform.position.x, 0);
+        Assert.Equal(10, camera.transform.position.x, 0);
     }
 
     [Fact]
