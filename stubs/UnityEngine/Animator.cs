@@ -100,6 +100,7 @@ namespace UnityEngine
         {
             if (_states.Count == 0 || deltaTime == 0)
                 return;
+            var whileBool = _current == 0 ? _states.FindIndex(s => s.whileBool != null && GetBool(s.whileBool)) : -1;
             if (_current < 0)
             {
                 foreach (var shown in _states.SelectMany(s => s.shown))
@@ -110,9 +111,9 @@ namespace UnityEngine
             {
                 Enter(_requested);
             }
-            else if (_current == 0 && _states.Exists(s => s.whileBool != null && GetBool(s.whileBool)))
+            else if (whileBool >= 0)
             {
-                Enter(_states.FindIndex(s => s.whileBool != null && GetBool(s.whileBool)));
+                Enter(whileBool);
             }
             else
             {
