@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public abstract class BaseLevelEndWindow : MonoBehaviour
 {
     private float _blackAlpha;
+    private float _audioVolume;
 
     protected UnityAction _onHideAction;
     protected Tweener _tween;
@@ -30,6 +31,10 @@ public abstract class BaseLevelEndWindow : MonoBehaviour
     {
         _exitButton.onClick.AddListener(() => { SceneLoader.LoadScene("Menu"); });
         _restartButton.onClick.AddListener(() => { SceneLoader.LoadScene("Game"); });
+        if (_audio != null)
+        {
+            _audioVolume = _audio.volume;
+        }
     }
 
     public virtual void Show(UnityAction onHideAction = null)
@@ -70,6 +75,8 @@ public abstract class BaseLevelEndWindow : MonoBehaviour
 
         if (_audio != null)
         {
+            // Hide fades the sound out, so its volume is put back before it plays again.
+            _audio.volume = _audioVolume;
             _audio.Play();
         }
     }

@@ -21,8 +21,9 @@ public class BossHealthBar : MonoBehaviour
     public void Show(EnemyController enemy, int icon)
     {
         _enemy = enemy;
-        // Remembered so the first Update does not see a change.
+        // Remembered so the first Update does not see a change; the bar starts at this enemy's health.
         _health = _enemy.Health;
+        _healthBar.fillAmount = _enemy.Health / _enemy.MaxHealth;
 
         // Out-of-range icons fall back to the nearest valid sprite, so -1 shows the first.
         icon = Mathf.Clamp(icon, 0, _icons.Length - 1);

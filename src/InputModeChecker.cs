@@ -8,6 +8,8 @@ public class InputModeChecker : MonoBehaviour
 {
     public static event UnityAction<InputMode> InputChanged;
 
+    static InputModeChecker _instance;
+
     [SerializeField] bool _debugLog;
     [SerializeField] bool _lockCursorOnKeysMode = true;
     [SerializeField] bool _disableRaycasterOnKeysMode = true;
@@ -18,13 +20,14 @@ public class InputModeChecker : MonoBehaviour
     void Awake()
     {
         // Keeps one checker across scenes; a copy met on a later scene load destroys itself.
-        var checker = FindObjectOfType<InputModeChecker>();
+        var checker = _instance;
         if (checker != null && checker != this)
         {
             Destroy(gameObject);
             return;
         }
 
+        _instance = this;
         DontDestroyOnLoad(gameObject);
     }
 

@@ -23,10 +23,10 @@ public class ParticleSystemPlayer : MonoBehaviour
                 _particles.Add(particle);
         }
 
-        // Saves each system's starting world Y angle to use as the base for mirroring.
+        // Saves each system's starting local Y angle to use as the base for mirroring.
         _angles = new float[_particles.Count];
         for (var i = 0; i < _particles.Count; i++)
-            _angles[i] = _particles[i].transform.eulerAngles.y;
+            _angles[i] = _particles[i].transform.localEulerAngles.y;
     }
 
     // Проигрывает заданный эффект

@@ -19,8 +19,9 @@ public class SceneLoader : MonoBehaviour
 
     private void Awake()
     {
-        // Keeps one loader across scenes; a later copy destroys itself.
-        var exists = FindObjectOfType<SceneLoader>();
+        // Keeps one loader across scenes; a later copy destroys itself. The kept one is inactive
+        // between transitions, so it is known by the instance rather than by a search.
+        var exists = _instance;
         if (exists != null && exists != this)
         {
             Destroy(gameObject);

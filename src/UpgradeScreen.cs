@@ -107,7 +107,7 @@ public class UpgradeScreen : BaseScreen
         if (_selected != EventSystem.current.currentSelectedGameObject)
         {
             _selected = EventSystem.current.currentSelectedGameObject;
-            if (_selected != null)
+            if (_selected != null && _selected.GetComponent<MoveElement>() != null)
             {
                 ShowMove(_selected.GetComponent<MoveElement>());
             }

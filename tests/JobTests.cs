@@ -221,7 +221,10 @@ public class JobTests : GameTest
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt("Sounds"));
         Assert.Contains("\"Sounds\":1", File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json")));
-        Run("key Escape\nwait 0.5\nclick Restart\nwait 2");
+        Run("key Escape\nwait 0.5");
+        // The window's sound, faded out as it hid, plays at its own volume on the next show.
+        Assert.Equal(1, Find<AudioSource>("Pause Window Audio").volume);
+        Run("click Restart\nwait 2");
         Assert.Equal(2, Output.ToString().Split("Scene Game").Length - 1);
         Assert.Equal(1, Time.timeScale);
     }
