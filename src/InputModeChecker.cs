@@ -20,8 +20,7 @@ public class InputModeChecker : MonoBehaviour
     void Awake()
     {
         // Keeps one checker across scenes; a copy met on a later scene load destroys itself.
-        var checker = _instance;
-        if (checker != null && checker != this)
+        if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
             return;

@@ -21,8 +21,7 @@ public class SceneLoader : MonoBehaviour
     {
         // Keeps one loader across scenes; a later copy destroys itself. The kept one is inactive
         // between transitions, so it is known by the instance rather than by a search.
-        var exists = _instance;
-        if (exists != null && exists != this)
+        if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
             return;
@@ -55,10 +54,8 @@ public class SceneLoader : MonoBehaviour
         gameObject.SetActive(true);
 
         _gradient.transform.localScale = new Vector3(1, 1, 1);
-        var rTransform = _gradient.rectTransform;
-        var target = Vector2.zero;
-        _gradient.rectTransform.offsetMax = target;
-        rTransform.offsetMin = target;
+        _gradient.rectTransform.offsetMax = Vector2.zero;
+        _gradient.rectTransform.offsetMin = Vector2.zero;
         // The gradient slides in from an offset of -2000 to zero.
         DOTween.To(() => _gradient.rectTransform.offsetMax, value => { _gradient.rectTransform.offsetMax = value; }, new Vector2(-2000, 0), _time)
                .From();
