@@ -41,7 +41,7 @@ public class LevelSelectScreen : BaseScreen {
 		int levelCount = App.GetCurrentGameLevels().Count;
 		// One indicator per page, e.g. 25 levels with 12 icons gives 3 pages; assumes at least one
 		// level.
-		_indicators = new Image[Mathf.CeilToInt((float)levelCount / (float)_icons.Length)];
+		_indicators = new Image[Mathf.CeilToInt((float)levelCount / _icons.Length)];
 		_indicators[0] = pageIndicator;
 		for(int i = 1; i < _indicators.Length; i++) {
 			_indicators[i] = Instantiate(pageIndicator);

@@ -15,9 +15,6 @@ public class ScreenManager : MonoBehaviour {
 	[SerializeField] Image _back;
 	[SerializeField] float _transitionTime = 0.5f;
 
-	public ScreenManager() {
-	}
-
 	void Awake() {
 		_instance = this;
 		// Includes inactive children so screens can be found after being switched off.
@@ -28,7 +25,7 @@ public class ScreenManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Show the specified manu.
+	/// Show the specified menu.
 	/// </summary>
 	public static void Show<T>() where T : BaseScreen {
 		BaseScreen screen = null;
