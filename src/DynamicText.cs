@@ -9,7 +9,7 @@ public class DynamicText : MonoBehaviour
     private Text _text;
 
     private Vector3 _originScale;
-    private Tweener _texTweener;
+    private Tweener _textTweener;
     private Tweener _transformTweener;
     private string _prefix;
     private string _postfix;
@@ -31,9 +31,9 @@ public class DynamicText : MonoBehaviour
 
     protected void OnDestroy()
     {
-        if (_texTweener != null)
+        if (_textTweener != null)
         {
-            _texTweener.Kill();
+            _textTweener.Kill();
         }
         if (_transformTweener != null)
         {
@@ -62,8 +62,8 @@ public class DynamicText : MonoBehaviour
 
             // Completing the running tween first snaps the shown number to its target before the
             // new count starts.
-            _texTweener.Complete();
-            _texTweener = DOTween.To(() => CurrentValue, v => { CurrentValue = v; }, _value, ChangeTime).SetEase(EaseType).OnUpdate(UpdateText);
+            _textTweener.Complete();
+            _textTweener = DOTween.To(() => CurrentValue, v => { CurrentValue = v; }, _value, ChangeTime).SetEase(EaseType).OnUpdate(UpdateText);
 
             if (!IsScaleChange)
             {

@@ -19,7 +19,7 @@ public class OptionsScreen : BaseScreen
 
         _music.Values.ValueChanged += MusicOnValueChanged;
         _sounds.Values.ValueChanged += SoundsOnValueChanged;
-        _language.Values.ValueChanged += ValuesOnValueChanged;
+        _language.Values.ValueChanged += LanguageOnValueChanged;
 
         _playServicesButton.onClick.AddListener(() =>
         {
@@ -81,7 +81,7 @@ public class OptionsScreen : BaseScreen
 
         _music.Values.ValueChanged -= MusicOnValueChanged;
         _sounds.Values.ValueChanged -= SoundsOnValueChanged;
-        _language.Values.ValueChanged -= ValuesOnValueChanged;
+        _language.Values.ValueChanged -= LanguageOnValueChanged;
     }
     #endregion
 
@@ -155,7 +155,7 @@ public class OptionsScreen : BaseScreen
     {
         MenuScene.Instance.SetSounds(index == 1);
     }
-    private void ValuesOnValueChanged(int index)
+    private void LanguageOnValueChanged(int index)
     {
         // Index must be a valid position in the language list.
         SimpleLocalization.Models.Sl.ChangeLanguage(SimpleLocalization.Models.Sl.GetLanguages()[index].Id);
