@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, with their branches and error paths.
+/// The rules that the game rests on, with their branches and error paths.
 /// </summary>
 public class RuleTests : GameTest
 {

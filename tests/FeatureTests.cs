@@ -8,9 +8,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, played as a player plays it: scenes from the player's builders, commands.
+/// One test for each part of the game, played as a player plays it: scenes from the player's builders, commands.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
     static PlayerData Ranked(params int[] easyRanks)
     {
