@@ -27,7 +27,7 @@ namespace DG.Tweening
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Add(new ValueTweener<float>(null, getter, setter, endValue, duration, LerpFloat, (a, b) => a + b));
+            => To(null, getter, setter, endValue, duration);
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
             => Add(new ValueTweener<int>(null, getter, setter, endValue, duration,
@@ -62,7 +62,7 @@ namespace DG.Tweening
 
         // Tweens with a target, used by the shortcut extension methods.
         internal static Tweener To(object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Add(new ValueTweener<float>(target, getter, setter, endValue, duration, LerpFloat, (a, b) => a + b));
+            => Add(new ValueTweener<float>(target, getter, setter, endValue, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b));
 
         internal static Tweener To(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue,
             float duration, bool shortestAngles = false)
@@ -92,8 +92,6 @@ namespace DG.Tweening
             }
             tweens.RemoveAll(t => !t.alive);
         }
-
-        private static float LerpFloat(float a, float b, float e) => a + (b - a) * e;
 
         private static Vector3 LerpAngles(Vector3 a, Vector3 b, float e)
             => new Vector3(a.x + Mathf.DeltaAngle(a.x, b.x) * e, a.y + Mathf.DeltaAngle(a.y, b.y) * e, a.z + Mathf.DeltaAngle(a.z, b.z) * e);
