@@ -34,10 +34,11 @@ namespace UnityEngine
         static void Unregister(Component component)
         {
             component.destroyed = true;
-            foreach (var routine in coroutines)
-                if (ReferenceEquals(routine.owner, component))
-                    routine.done = true;
-            if (component is MonoBehaviour b) behaviours.Remove(b);
+            if (component is MonoBehaviour b)
+            {
+                b.StopAllCoroutines();
+                behaviours.Remove(b);
+            }
             if (component is Animator a) animators.Remove(a);
             if (component is Rigidbody r) bodies.Remove(r);
             if (component is Collider c) colliders.Remove(c);
