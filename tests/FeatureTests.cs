@@ -318,7 +318,7 @@ public class FeatureTests : GameTest
             style.AddCombo();
         style.ClearCombo();
         Assert.Equal(5, App.LoadPlayerData().MaxCombo);
-        Assert.Equal(10, GPGS.GetProgress("achievement_max_combo"));
+        Assert.Contains("GPGS: progress of achievement_max_combo is 10%", Output.ToString());
         style.AddCombo();
         style.ClearCombo();
         Assert.Equal(5, App.LoadPlayerData().MaxCombo);

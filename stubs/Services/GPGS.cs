@@ -124,12 +124,4 @@ public static class GPGS
         _progress[id] = percent;
         UnityEngine.Debug.Log("GPGS: progress of " + id + " is " + percent.ToString("0.#") + "%");
     }
-
-    /// <summary>
-    /// The progress in percent kept for the id; 0 when none was reported.
-    /// </summary>
-    public static float GetProgress(string id)
-    {
-        return _progress.TryGetValue(id, out float percent) ? percent : 0f;
-    }
 }
